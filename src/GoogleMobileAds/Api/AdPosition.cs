@@ -1,0 +1,9 @@
+namespace GoogleMobileAds.Api
+{
+    // Specify different ad postions when showing ad with Banner.
+    public enum AdPosition
+    {
+        Top,
+        Bottom,
+    }
+}
