@@ -60,9 +60,9 @@ public class MainMenu : MonoBehaviour
             GameObject.Find("TextLogoPro").SetActive(false);
         }
         gameController = GameObject.Find("GameController").GetComponent<GameController>();  //finding reference to gamecontroller script
-        // A stored value of 1 shows the help panel once and then clears the flag; a missing key
-        // reads as 0 and opens setup.
-        if (PlayerPrefs.GetInt("First Launch") == 1)
+        // A missing key reads as 1, so the first launch shows the help panel and stores 0; every
+        // later launch opens setup.
+        if (PlayerPrefs.GetInt("First Launch", 1) == 1)
         {
             animator.SetBool("help", true);
             PlayerPrefs.SetInt("First Launch", 0);
