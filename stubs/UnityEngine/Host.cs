@@ -70,6 +70,7 @@ namespace UnityEngine
                 objects.Clear();
                 started.Clear();
                 routines.Clear();
+                Physics2D.touching.Clear();
                 scenes[pendingScene]();
                 pendingScene = null;
                 Awake(Behaviours());

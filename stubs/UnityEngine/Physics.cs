@@ -55,7 +55,7 @@ namespace UnityEngine
         /// <summary>
         /// Pairs of a body's collider and another collider that overlapped at the last step.
         /// </summary>
-        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         /// <summary>
         /// Moves the bodies, then sends OnTriggerEnter2D to both sides of each overlap that has
