@@ -43,13 +43,13 @@ Key(KeyCode.RightArrow);
 Animator victory = Find<Animator>("GameCanvas");
 Run(matchBound, () => victory.GetBool("victory"));
 Console.WriteLine(victory.GetBool("victory") ? "Victory panel open." : $"No cycle was victorious within {matchBound} s of game time.");
-Run(1);
 
 Console.WriteLine("== Menu");
 Application.LoadLevel("Menu");
 Step();
 Console.WriteLine("  " + Find<Text>("TextStats").text.Replace("\n", "\n  "));
-Press("EXIT", Find<MainMenu>("MenuCanvas").ExitGame);
+Find<MainMenu>("MenuCanvas").ExitGame();
+Say("pressed EXIT");
 while (!Host.quit)
 {
     Step();
