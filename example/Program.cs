@@ -59,10 +59,9 @@ Console.WriteLine("The game has quit.");
 void Step()
 {
     Host.Step(frame);
-    GameObject canvas = GameObject.Find("GameCanvas");
-    if (canvas != null && canvas.GetComponent<GameCanvas>().notificationText.text != shownNotification)
+    Text text = GameObject.Find("GameCanvas")?.GetComponent<GameCanvas>().notificationText;
+    if (text != null && text.text != shownNotification)
     {
-        Text text = canvas.GetComponent<GameCanvas>().notificationText;
         shownNotification = text.text;
         if (text.text != string.Empty)
         {
