@@ -63,6 +63,8 @@ public class CameraScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+        // Summed from zero each frame, so no earlier frame's distance carries over.
+        distance = 0f;
         // Find the average position of all players and their distance.
         for (int i = 0; i < players.Length; i++) {
             if (players[i] != null) {
@@ -74,7 +76,7 @@ public class CameraScript : MonoBehaviour {
                 averagePoint.x += players[i].transform.position.x;
                 averagePoint.y += players[i].transform.position.y;
                 for (int j = 1; j < players.Length; j++) {
-                    if (players[j] != null) {
+                    if (players[j] != null && players[j].activeSelf) {
                         distance += Vector3.Distance(players[i].transform.position, players[j].transform.position);
                     }
                 }
@@ -90,7 +92,7 @@ public class CameraScript : MonoBehaviour {
             GetComponent<Camera>().orthographicSize = Mathf.Lerp(GetComponent<Camera>().orthographicSize, 20f, Time.deltaTime * 5);
             cameraTransform.position = Vector3.Lerp(cameraTransform.position, averagePoint, Time.deltaTime * 5);
             // Rotate the camera.
-            cameraTransform.Rotate(transform.rotation.x, transform.rotation.y, 25f * Time.deltaTime);
+            cameraTransform.Rotate(0, 0, 25f * Time.deltaTime);
         } else if (playerAmount != 0) {
             divideCount = 0;
             // Lerp the camera position to the target position above the average positions.

@@ -11,6 +11,6 @@ public class MenuCamera : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Spins about the z axis at 10 degrees per second, independent of frame rate.
-        transform.Rotate(transform.rotation.x, transform.rotation.y, 10  * Time.deltaTime);
+        transform.Rotate(0, 0, 10  * Time.deltaTime);
 	}
 }

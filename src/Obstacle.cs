@@ -10,6 +10,6 @@ public class Obstacle : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         // Spins about the z axis at 45 degrees per second scaled by rotateSpeed.
-        transform.Rotate(transform.rotation.x, transform.rotation.y, 45 * Time.deltaTime * rotateSpeed);
+        transform.Rotate(0, 0, 45 * Time.deltaTime * rotateSpeed);
 	}
 }

@@ -16,7 +16,7 @@ public class PowerUp : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Rotate(transform.rotation.x, transform.rotation.y, 45 * Time.deltaTime);
+        transform.Rotate(0, 0, 45 * Time.deltaTime);
         // Scale swings around 1 by waveHeight/6; with 5 that is about 0.17 to 1.83.
         float z = Mathf.Sin(Time.time * speed) * waveHeight / 6 + 1;
         transform.localScale = new Vector3(z, z, z);

@@ -287,6 +287,16 @@ public class GameTests
         }
         Vector2 average = (cycles[0].transform.position + cycles[2].transform.position) / 2;
         Assert.InRange(Vector2.Distance(average, camera.transform.position), 0, 3);
+
+        // Two cycles held in place: the zoom settles at their spread, with no earlier frame and
+        // no destroyed cycle in it.
+        GameController.gameStarted = false;
+        Application.LoadLevel("Game");
+        Host.Step(frame);
+        Crash(Find<Player>("Player2"), Find<Player>("Player4"));
+        Run(5);
+        float spread = Vector2.Distance(Find<Player>("Player1").transform.position, Find<Player>("Player3").transform.position);
+        Assert.Equal(spread + 4, Camera.main.orthographicSize, 0.5f);
     }
 
     [Fact]
@@ -295,11 +305,13 @@ public class GameTests
         Player[] cycles = Play();
         Crash(cycles[1], cycles[2], cycles[3]);
         Camera camera = Camera.main;
+        camera.transform.rotation = Quaternion.Euler(30, 0, 0);
         Run(2);
         Assert.Equal(20, camera.orthographicSize, 0.5f);
         Quaternion rotation = camera.transform.rotation;
         Host.Step(frame);
         Assert.NotEqual(rotation, camera.transform.rotation);
+        Assert.Equal(Tilt(Quaternion.Euler(30, 0, 0)), Tilt(camera.transform.rotation), 4);
 
         Crash(cycles[0]);
         Vector3 position = camera.transform.position;
@@ -316,15 +328,23 @@ public class GameTests
     {
         GameController.gameStarted = false;
         LoadMenu();
+        Transform[] spinning = { Camera.main.transform, GameObject.Find("Obstacle").transform, GameObject.Find("PowerUp").transform };
+        Quaternion tilted = Quaternion.Euler(30, 0, 0);   // a tilted piece spins about its own z only
+        foreach (Transform piece in spinning)
+        {
+            piece.rotation = tilted;
+        }
         Run(0.5f);
         foreach (GameObject cycle in GameObject.FindGameObjectsWithTag("Player"))
         {
             Assert.Equal(16, Vector2.Distance(cycle.GetComponent<Rigidbody2D>().velocity, Vector2.zero), 0.01f);
         }
-        Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
-        Assert.NotEqual(Quaternion.identity, GameObject.Find("Obstacle").transform.rotation);
-        Transform pickup = GameObject.Find("PowerUp").transform;
-        Assert.NotEqual(Quaternion.identity, pickup.rotation);
+        foreach (Transform piece in spinning)
+        {
+            Assert.NotEqual(tilted, piece.rotation);
+            Assert.Equal(Tilt(tilted), Tilt(piece.rotation), 4);
+        }
+        Transform pickup = spinning[2];
         Vector3 scale = pickup.localScale;
         Host.Step(frame);
         Assert.NotEqual(scale, pickup.localScale);
@@ -338,6 +358,14 @@ public class GameTests
         Assert.Equal(one.playerColor, Notification().color);
         Run(2.05f);
         Assert.Equal(string.Empty, Notification().text);
+    }
+
+    /// <summary>
+    /// x² + y² of a rotation, which a spin about the object's own z leaves as it is.
+    /// </summary>
+    static float Tilt(Quaternion rotation)
+    {
+        return rotation.x * rotation.x + rotation.y * rotation.y;
     }
 
     static void Run(float seconds)
