@@ -287,8 +287,8 @@ public class Player : MonoBehaviour
                         float x = touchEnd.x - touchOrigin.x;
                         float y = touchEnd.y - touchOrigin.y;
 
-                        //Set touchOrigin.x to -1 so that our else if statement will evaluate false and not repeat immediately.
-                        touchOrigin.x = -1;
+                        //Set touchOrigin to (-1, -1) so that our else if statement will evaluate false and not repeat immediately.
+                        touchOrigin = -Vector2.one;
 
                         // The dominant axis of the swipe wins; for example a swipe of (30, -10)
                         // turns right.
@@ -327,7 +327,7 @@ public class Player : MonoBehaviour
 
     /// <summary>
     /// Turns are rate-limited to one per 0.065 s. forced reapplies the current speed on the same
-    /// axis without an axis check, which is used after a speed change.
+    /// axis without an axis check or the cooldown, which is used after a speed change.
     /// </summary>
     void MoveDirection(Vector2 direction, bool forced)
     {
@@ -335,7 +335,7 @@ public class Player : MonoBehaviour
         {
             turnCooldown = 0.065f;
         }
-        else
+        else if (!forced)
         {
             return;
         }
@@ -813,9 +813,7 @@ public class Player : MonoBehaviour
                 origin = hit.point - DirectionToVector2(newDirection);
                 if (newDirection == Direction.Up || newDirection == Direction.Down)
                 {
-                    // On this axis the follow-on bounce direction is chosen at random rather than
-                    // by probing.
-                    if (Random.Range(0, 1f) > 0.5f)
+                    if (Physics2D.Raycast(origin, DirectionToVector2(Direction.Right), Mathf.Infinity, layerMask).distance > Physics2D.Raycast(origin, DirectionToVector2(Direction.Left), Mathf.Infinity, layerMask).distance)
                     {
                         newDirection = Direction.Right;
                     }
@@ -826,7 +824,7 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    if (Random.Range(0, 1f) > 0.5f)
+                    if (Physics2D.Raycast(origin, DirectionToVector2(Direction.Up), Mathf.Infinity, layerMask).distance > Physics2D.Raycast(origin, DirectionToVector2(Direction.Down), Mathf.Infinity, layerMask).distance)
                     {
                         newDirection = Direction.Up;
                     }
@@ -845,7 +843,7 @@ public class Player : MonoBehaviour
                 origin = hit.point - DirectionToVector2(newDirection);
                 if (newDirection == Direction.Up || newDirection == Direction.Down)
                 {
-                    if (Random.Range(0, 1f) > 0.5f)
+                    if (Physics2D.Raycast(origin, DirectionToVector2(Direction.Right), Mathf.Infinity, layerMask).distance > Physics2D.Raycast(origin, DirectionToVector2(Direction.Left), Mathf.Infinity, layerMask).distance)
                     {
                         newDirection = Direction.Right;
                     }
@@ -856,7 +854,7 @@ public class Player : MonoBehaviour
                 }
                 else
                 {
-                    if (Random.Range(0, 1f) > 0.5f)
+                    if (Physics2D.Raycast(origin, DirectionToVector2(Direction.Up), Mathf.Infinity, layerMask).distance > Physics2D.Raycast(origin, DirectionToVector2(Direction.Down), Mathf.Infinity, layerMask).distance)
                     {
                         newDirection = Direction.Up;
                     }
