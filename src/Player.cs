@@ -545,7 +545,7 @@ public class Player : MonoBehaviour
     {
         this.gameController.AudioPickup(1);
         // Random.Range with int bounds excludes the upper bound, so it picks 0, 1 or 2.
-        switch (UnityEngine.Random.Range(0, 3))
+        switch (Random.Range(0, 3))
         {
             case 0:
                 activePowerup = Powerup.Speed;
@@ -750,11 +750,11 @@ public class Player : MonoBehaviour
             {
                 return;
             }
-            else if (distanceUp > distanceDown && !Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Up), 0.45f, (256)))
+            else if (distanceUp > distanceDown && !Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Up), 0.45f, 256))
             {
                 MoveDirection(DirectionToVector2(Direction.Up), false);
             }
-            else if (!Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Down), 0.45f, (256)))
+            else if (!Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Down), 0.45f, 256))
             {
                 MoveDirection(DirectionToVector2(Direction.Down), false);
             }
@@ -868,11 +868,11 @@ public class Player : MonoBehaviour
             {
                 return;
             }
-            else if (distanceRight > distanceLeft && !Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Right), 0.45f, (256)))
+            else if (distanceRight > distanceLeft && !Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Right), 0.45f, 256))
             {
                 MoveDirection(DirectionToVector2(Direction.Right), false);
             }
-            else if (!Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Left), 0.45f, (256)))
+            else if (!Physics2D.OverlapCircle(RayCastOriginCalc(Direction.Left), 0.45f, 256))
             {
                 MoveDirection(DirectionToVector2(Direction.Left), false);
             }
